@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class GuideDesctriptionText : MonoBehaviour
+{
+	void Start ()
+	{
+		guiText.enabled = false;
+	}
+	
+	void Update ()
+	{
+        guiText.enabled = PlayerController.instance.IsAtStart() && State.LastPlayerPositions.Count > 0;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ProjectileController : MonoBehaviour {
+
+	void OnBecameInvisible() {
+        Destroy(transform.gameObject);
+	}
+}
