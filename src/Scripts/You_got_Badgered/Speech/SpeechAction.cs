@@ -78,7 +78,7 @@ public class SpeechAction : Action
 			{
 				head = new GameObject("Head", typeof(MeshFilter), typeof(MeshRenderer));
 				if(isPlayer)
-					head.renderer.material.mainTexture = PlayerController.instance.CharacterData[State.Character].SpeechHeadShot;
+					head.renderer.material.mainTexture = PlayerController.instance.CharacterData[(int)State.Character].SpeechHeadShot;
 			   	else
 					head.renderer.material.mainTexture = Character;
 				head.renderer.material.shader = shader;
