@@ -89,7 +89,7 @@ public static class Game
         {
             GUITexture gt = g.GetComponent<GUITexture>();
             if (gt != null && gt.enabled)
-                s.AppendFormat(CultureInfo.InvariantCulture, "  guitexture {0} image={1} alpha={2:0.00} inset={3}\n", Path(g.transform), gt.texture != null ? gt.texture.name : "none", gt.color.a, gt.pixelInset);
+                s.AppendFormat(CultureInfo.InvariantCulture, "  guitexture {0} image={1} color={2} inset={3}\n", Path(g.transform), gt.texture != null ? gt.texture.name : "none", gt.color, gt.pixelInset);
             Renderer r = g.GetComponent<Renderer>();
             if (r == null || !r.isVisible) continue;
             Texture tex = r.sharedMaterial != null ? r.sharedMaterial.mainTexture : null;

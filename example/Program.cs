@@ -27,6 +27,8 @@ public static class Program
         Game.Run(script == null ? new string[0] : File.ReadAllLines(script), seconds);
         Console.WriteLine("== final screen ==");
         Console.WriteLine(Game.Screen());
+        Console.Out.Flush();
+        Environment.Exit(0); // the game's AnimatedTexture frame threads never end by themselves
         return 0;
     }
 }

@@ -137,10 +137,11 @@ namespace UnityEngine
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static Collider hover, pressed;
 
-        public static bool Raycast(Ray ray, out RaycastHit hit)
+        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, -1); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, int layerMask)
         {
             hit = new RaycastHit();
-            foreach (Collider c in Colliders())
+            foreach (Collider c in Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
             {
                 float? d = c.Hit(ray);
                 if (d.HasValue && (hit.collider == null || d.Value < hit.distance)) hit = new RaycastHit { collider = c, distance = d.Value, point = ray.GetPoint(d.Value) };
@@ -171,12 +172,12 @@ namespace UnityEngine
             touching.UnionWith(now);
         }
 
-        // Each frame a ray from the main camera through the mouse: OnMouseEnter/Over/Exit/Down/Drag/Up/UpAsButton as Unity sends them.
+        // Each frame a ray through the mouse from each camera, the deepest first, as Unity sends mouse events: OnMouseEnter/Over/Exit/Down/Drag/Up/UpAsButton as Unity sends them.
         internal static void MouseEvents()
         {
-            Camera cam = Camera.main;
             Collider over = null;
-            if (cam != null && Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit)) over = hit.collider;
+            foreach (Camera cam in Camera.allCameras.OrderByDescending(c => c.depth))
+                if (Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, cam.cullingMask)) { over = hit.collider; break; }
             if (hover != over)
             {
                 if (hover != null) Host.Send(hover.gameObject, "OnMouseExit", null, false);

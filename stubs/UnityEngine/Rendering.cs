@@ -117,7 +117,8 @@ namespace UnityEngine
             get
             {
                 MeshFilter f = GetComponent<MeshFilter>();
-                Bounds local = f != null && f.sharedMesh != null ? f.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
+                TextMesh text = GetComponent<TextMesh>();
+                Bounds local = f != null && f.sharedMesh != null ? f.sharedMesh.bounds : text != null ? text.LocalBounds() : new Bounds(Vector3.zero, Vector3.one);
                 Matrix4x4 m = transform.localToWorldMatrix;
                 var world = new Bounds(m.MultiplyPoint3x4(local.min), Vector3.zero);
                 for (int i = 0; i < 8; i++)
@@ -133,7 +134,7 @@ namespace UnityEngine
             foreach (Renderer r in Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Renderer>().ToList())
             {
                 if (r.destroyed) continue;
-                bool now = r.enabled && cameras.Any(c => c.Sees(r.bounds));
+                bool now = r.enabled && cameras.Any(c => (c.cullingMask & 1 << r.go.layer) != 0 && c.Sees(r.bounds));
                 bool was = r.visible;
                 r.visible = now;
                 if (now) { r.seen = true; Host.Send(r.go, "OnWillRenderObject", null, false); if (!was) Host.Send(r.go, "OnBecameVisible", null, false); }
@@ -171,6 +172,15 @@ namespace UnityEngine
         public Font font;
         public TextAnchor anchor;
         public Color color = Color.white;
+
+        // Roughly the text's extent: half a character size a letter, one a line, placed by the anchor.
+        internal Bounds LocalBounds()
+        {
+            string[] lines = (text ?? "").Split('\n');
+            var size = new Vector3(lines.Max(l => l.Length) * characterSize * .5f, lines.Length * characterSize, 0);
+            int a = (int)anchor;
+            return new Bounds(new Vector3((1 - a % 3) * size.x / 2, (a / 3 - 1) * size.y / 2, 0), size);
+        }
     }
 
     public class GUIText : Behaviour { public string text = ""; }
