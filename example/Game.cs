@@ -94,7 +94,8 @@ public static class Game
             if (r == null || !r.isVisible) continue;
             Texture tex = r.sharedMaterial != null ? r.sharedMaterial.mainTexture : null;
             TextMesh text = g.GetComponent<TextMesh>();
-            Vector3 sp = cam != null ? cam.WorldToScreenPoint(g.transform.position) : Vector3.zero;
+            Camera seer = Camera.allCameras.OrderByDescending(c => c.depth).FirstOrDefault(c => (c.cullingMask & 1 << g.layer) != 0) ?? cam;
+            Vector3 sp = seer != null ? seer.WorldToScreenPoint(g.transform.position) : Vector3.zero;
             s.AppendFormat(CultureInfo.InvariantCulture, "  object {0}{1}{2} at {3} screen ({4:0},{5:0})\n", Path(g.transform),
                 tex != null ? " image=" + tex.name : "", text != null && text.text.Length > 0 ? " text=\"" + text.text.Replace("\n", "\\n") + "\"" : "",
                 g.transform.position, sp.x, UnityEngine.Screen.height - sp.y);
