@@ -39,6 +39,6 @@ public static class AndroidPurchases
 		if (purchaseCompleted != null) purchaseCompleted(sku);
 	}
 
-	// For a test's own call only: forgets every SKU marked bought.
-	public static void ResetForTest() { bought.Clear(); }
+	// For a test's own call only: back to a new process's billing: nothing bought, not loaded, no listeners.
+	public static void ResetForTest() { bought.Clear(); PurchasableItems = new string[0]; purchaseCompleted = null; }
 }

@@ -27,6 +27,7 @@ static class Play
         State.isRestart = State.isPaused = State.CutScenePlaying = false;
         State.LastPlayerPositions.Clear();
         AndroidPurchases.ResetForTest();
+        typeof(PurchaseManager).GetField("HasInitialised", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         Game.Start(dir);
         return dir;
     }
