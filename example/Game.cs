@@ -90,6 +90,12 @@ public static class Game
             GUITexture gt = g.GetComponent<GUITexture>();
             if (gt != null && gt.enabled)
                 s.AppendFormat(CultureInfo.InvariantCulture, "  guitexture {0} image={1} color={2} inset={3}\n", Path(g.transform), gt.texture != null ? gt.texture.name : "none", gt.color, gt.pixelInset);
+            ParticleSystem particles = g.GetComponent<ParticleSystem>();
+            if (particles != null && particles.isPlaying) s.AppendFormat(CultureInfo.InvariantCulture, "  particles {0} at {1}\n", Path(g.transform), g.transform.position);
+            LineRenderer line = g.GetComponent<LineRenderer>();
+            if (line != null && line.isVisible) s.AppendFormat(CultureInfo.InvariantCulture, "  line {0} {1}\n", Path(g.transform), string.Join(" ", line.positions));
+            GUIText label = g.GetComponent<GUIText>();
+            if (label != null && label.enabled) s.AppendFormat("  guitext {0} \"{1}\"\n", Path(g.transform), label.text);
             Renderer r = g.GetComponent<Renderer>();
             if (r == null || !r.isVisible) continue;
             Texture tex = r.sharedMaterial != null ? r.sharedMaterial.mainTexture : null;
@@ -100,6 +106,7 @@ public static class Game
                 tex != null ? " image=" + tex.name : "", text != null && text.text.Length > 0 ? " text=\"" + text.text.Replace("\n", "\\n") + "\"" : "",
                 g.transform.position, sp.x, UnityEngine.Screen.height - sp.y);
         }
+        foreach (var m in Graphics.Drawn.GroupBy(n => n)) s.AppendFormat("  mesh {0} x{1}\n", m.Key, m.Count());
         return s.ToString().TrimEnd();
     }
 

@@ -110,7 +110,7 @@ public class PathFollowBehaviour : MonoBehaviour {
 				}
 				else if (PathIndex == -1 || PathIndex == PathPoints.Length)
 				{
-					Reverse = !Reverse;
+					Reverse = !Reverse; PathIndex += Reverse ? -2 : 2;
 				}
 			}
 		}

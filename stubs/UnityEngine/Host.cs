@@ -40,7 +40,7 @@ namespace UnityEngine
         // Starts the game afresh at a scene: every object and pending message from an earlier run is dropped.
         public static void Boot(int scene)
         {
-            foreach (GameObject g in objects.ToList()) g.destroyed = true;
+            foreach (GameObject g in objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             objects.Clear(); toDestroy.Clear(); coroutines.Clear(); Transcript.Clear(); Errors.Clear();
             Time.Reset(); Input.Reset(); QuitRequested = false;
             LoadNow(scene);
@@ -51,6 +51,7 @@ namespace UnityEngine
             Time.Advance(FrameTime);
             Input.BeginFrame();
             GUI.BeginFrame();
+            Graphics.Drawn.Clear();
             Physics.MouseEvents();
             foreach (MonoBehaviour b in Behaviours().Where(b => !b.started).ToList())
                 if (b.isActiveAndEnabled && !b.destroyed) { b.started = true; var r = Call(b, "Start", null, false); if (r is IEnumerator e) StartCoroutine(b, e); }
@@ -85,9 +86,10 @@ namespace UnityEngine
         public static IEnumerable<GameObject> SceneObjects() { return Live().ToList(); }
         static IEnumerable<MonoBehaviour> Behaviours() { return Live().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => !b.destroyed); }
 
+        // As in Unity, a behaviour enabled or activated during the pass waits for the next frame's.
         static void Broadcast(string message)
         {
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.started).ToList())
+            foreach (MonoBehaviour b in Behaviours().Where(b => b.started && b.isActiveAndEnabled).ToList())
                 if (b.isActiveAndEnabled && !b.destroyed) Call(b, message, null, false);
         }
 

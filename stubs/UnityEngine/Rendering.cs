@@ -231,11 +231,12 @@ namespace UnityEngine
         }
     }
 
+    // Records the name of each mesh drawn in the frame (cleared at the frame's start) so the host can print what the screen shows.
     public static class Graphics
     {
-        public static int MeshesDrawn;
-        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { MeshesDrawn++; }
-        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { MeshesDrawn++; }
+        public static readonly List<string> Drawn = new List<string>();
+        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { Drawn.Add(mesh != null ? mesh.name : "none"); }
+        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { Drawn.Add(mesh != null ? mesh.name : "none"); }
     }
 
     public class ParticleSystem : Component
