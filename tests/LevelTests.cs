@@ -11,7 +11,7 @@ public class LevelTests
     static PlayerController Badger { get { return PlayerController.instance; } }
 
     // The levels before it scored, the menu's levels screen, then the level's icon (the first through the comic's skip button); two taps skip the pan.
-    static string Open(int index, string prefs = null, bool skipPan = true)
+    internal static string Open(int index, string prefs = null, bool skipPan = true)
     {
         string dir = Play.Fresh(), xml = File.ReadAllText(Path.Combine(Resources.Root, "Levels.xml"));
         for (int i = 1; i <= index; i++) xml = xml.Replace("\"" + i + "\" score=\"-1\" boss=\"0\">Tutorial", "\"" + i + "\" score=\"3\" boss=\"0\">Tutorial");
@@ -27,7 +27,7 @@ public class LevelTests
     }
 
     // Press on the badger (at 219,342 on screen, or where given), drag by (dx, dy) pixels, release.
-    static void Fling(int dx, int dy, int x = 219, int y = 342)
+    internal static void Fling(int dx, int dy, int x = 219, int y = 342)
     {
         Game.Do("down " + x + " " + y); Play.Wait(0.1f);
         Game.Do("move " + (x + dx) + " " + (y + dy)); Play.Wait(0.1f);
@@ -35,8 +35,8 @@ public class LevelTests
     }
 
     static void Crash() { Fling(-85, 51); Play.Wait(1.2f); }
-    static bool Since(int mark, string text) { return Host.Transcript.Skip(mark).Any(l => l.Contains(text)); }
-    static void WaitFor(int mark, string text) { for (int i = 0; i < 600 && !Since(mark, text); i++) Game.Frame(); Assert.True(Since(mark, text), text); }
+    internal static bool Since(int mark, string text) { return Host.Transcript.Skip(mark).Any(l => l.Contains(text)); }
+    internal static void WaitFor(int mark, string text) { for (int i = 0; i < 600 && !Since(mark, text); i++) Game.Frame(); Assert.True(Since(mark, text), text); }
     static int Stars() { return GUI.Controls.Count(c => c.style == "Star" && c.on); }
 
     [Fact]
