@@ -100,11 +100,13 @@ public static class Game
             if (r == null || !r.isVisible) continue;
             Texture tex = r.sharedMaterial != null ? r.sharedMaterial.mainTexture : null;
             TextMesh text = g.GetComponent<TextMesh>();
+            Vector2[] uv = g.GetComponent<MeshFilter>()?.sharedMesh?.uv;
             Camera seer = Camera.allCameras.OrderByDescending(c => c.depth).FirstOrDefault(c => (c.cullingMask & 1 << g.layer) != 0) ?? cam;
             Vector3 sp = seer != null ? seer.WorldToScreenPoint(g.transform.position) : Vector3.zero;
-            s.AppendFormat(CultureInfo.InvariantCulture, "  object {0}{1}{2} at {3} screen ({4:0},{5:0})\n", Path(g.transform),
+            s.AppendFormat(CultureInfo.InvariantCulture, "  object {0}{1}{2} at {3} screen ({4:0},{5:0}){6}{7}\n", Path(g.transform),
                 tex != null ? " image=" + tex.name : "", text != null && text.text.Length > 0 ? " text=\"" + text.text.Replace("\n", "\\n") + "\"" : "",
-                g.transform.position, sp.x, UnityEngine.Screen.height - sp.y);
+                g.transform.position, sp.x, UnityEngine.Screen.height - sp.y, g.transform.localScale.x != g.transform.localScale.y ? " scale " + g.transform.localScale : "",
+                uv != null && uv.Length > 0 && uv[0] != Vector2.zero ? " uv " + uv[0] : "");
         }
         foreach (var m in Graphics.Drawn.GroupBy(n => n)) s.AppendFormat("  mesh {0} x{1}\n", m.Key, m.Count());
         return s.ToString().TrimEnd();

@@ -114,11 +114,12 @@ public static partial class Scenes
         return planet;
     }
 
-    static void Goal(Vector3 at)
+    static GameObject Goal(Vector3 at)
     {
         GameObject g = Trigger(Quad("Goal", null, at, 2, "Vortex", typeof(SphereCollider)));
         g.tag = "Finish";
         Add<GoalController>(g).PlayerSpeed = 6;
+        return g;
     }
 
     // A bent pipe: in at Pipe_A moving right, out at Pipe_B moving down, or in at Pipe_B moving up and out at Pipe_A moving left.
@@ -260,9 +261,9 @@ public static partial class Scenes
     }
 
     // A speech box by the NPC or the badger; `at` is the first action's start time, or a later one's delay after the previous.
-    static SpeechAction Speech(string text, bool player, float at)
+    static SpeechAction Speech(string text, bool player, float at, string head = "Head_Professor")
     {
-        var s = new SpeechAction { time = at, delay = at, maxTime = 1, isPlayer = player, Character = Tex("Head_Professor"), Box = Tex("SpeechBox"),
+        var s = new SpeechAction { time = at, delay = at, maxTime = 1, isPlayer = player, Character = Tex(head), Box = Tex("SpeechBox"),
             shader = Shader.Find("Unlit/Transparent"), font = new Font { name = "SpeechFont" }, Position = player ? SpeechAction.position.Left : SpeechAction.position.Right };
         foreach (var f in typeof(SpeechAction).GetFields().Where(f => f.Name.EndsWith("Text")))
             f.SetValue(s, f.Name == "Text" ? text : text + " (" + f.Name.Replace("Text", "") + ")");

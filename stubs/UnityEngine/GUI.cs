@@ -123,6 +123,8 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
+            // As on a phone, the first touch is also the mouse: held where it is, released where it was lifted.
+            if (touchPositions.Length > 0) { mouse = touchPositions[0]; held = true; } else if (lastTouches.Length > 0) held = false;
             var list = new List<Touch>();
             for (int i = 0; i < touchPositions.Length; i++)
             {

@@ -95,5 +95,6 @@ public class AnimatedMaterial : MonoBehaviour {
 	void OnDestroy()
 	{
 		tex.Stop();
+		materials.Remove(this);
 	}
 }

@@ -1,7 +1,0 @@
-using UnityEngine;
-public static partial class Scenes
-{
-
-
-    static void Boss(int chapter, int index) { }
-}
