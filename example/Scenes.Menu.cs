@@ -20,7 +20,7 @@ public static partial class Scenes
     {
         GameObject g = Quad(name, camera, end, 1, name, typeof(SphereCollider), typeof(T), typeof(MoveOptions));
         g.layer = OrbLayer;
-        Obj("Trail", g.transform, end, typeof(TrailRenderer));
+        Obj("Trail", g.transform, end, typeof(TrailRenderer)).layer = OrbLayer;
         T button = g.GetComponent<T>();
         button.Normal = Tex(name); button.Hover = Tex(name + "_Hover"); button.Bob = false; button.ToolTipText = name;
         MoveOptions move = g.GetComponent<MoveOptions>();
