@@ -211,7 +211,7 @@ public class AnimationTests
         sheet.SetPixels(Enumerable.Range(0, 32).Select(i => new Color((i % 8 / 2 + 4 * (i / 16)) / 8f, 0, 0)).ToArray());
         var sprite = new AnimatedGUISprite { rows = 2, columns = 4, FrameRate = 10, Looping = true, PlayOnAwake = true, TextureSheet = sheet };
         sprite.Init();
-        float Frame() { Texture2D t = sprite.Texture(); Assert.Equal(2, t.width); Assert.Equal(2, t.height); return t.GetPixel(1, 1).r * 8; }
+        float Frame() { Texture2D t = sprite.Texture(); Assert.Equal(2, t.width); Assert.Equal(2, t.height); return t.GetPixels(1, 1, 1, 1)[0].r * 8; }
         Play.Wait(0.35f);
         Assert.Equal(3, Frame(), 3);
         Play.Wait(0.4f);

@@ -78,7 +78,7 @@ public class LevelTests
         Game.Do("up 119 302"); Play.Wait(0.3f);
         Vector3 v = b.rigidbody.velocity;
         Assert.True(v.x > 5 && v.y < 0 && !line.enabled);
-        Assert.True(Vector3.Angle(v, b.up) < 1);
+        Assert.True(Vector3.Dot(v.normalized, b.up) > .999f);
         Assert.True(b.Find("Rocket/Flame").particleSystem.isPlaying);
         Play.Wait(0.8f);
         Assert.True(b.rigidbody.velocity.y > 0);

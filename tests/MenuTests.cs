@@ -151,7 +151,7 @@ public class MenuTests
         Play.ClickGui("YesButton");
         Assert.Equal("Save Data Deleted!", GUI.Controls.Single(c => c.kind == "label").text);
         Assert.DoesNotContain("score=\"3\"", Play.SavedLevels(dir));
-        Assert.False(PlayerPrefs.HasKey("AudioOn"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("AudioOn", -1));
     }
 
     [Fact]

@@ -42,11 +42,9 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float timeScale = 1;
-        public static int frameCount { get; private set; }
-        internal static void Reset() { time = deltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { time = deltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0; timeScale = 1; }
         internal static void Advance(float step)
         {
-            frameCount++;
             deltaTime = fixedDeltaTime = step * timeScale;
             time += deltaTime; timeSinceLevelLoad += deltaTime; realtimeSinceStartup += step;
         }
@@ -76,11 +74,8 @@ namespace UnityEngine
         internal static void Reload() { values = null; }
         public static int GetInt(string key, int fallback = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : fallback; }
         public static string GetString(string key, string fallback = "") { return Values.TryGetValue(key, out string v) ? v : fallback; }
-        public static float GetFloat(string key, float fallback = 0) { return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : fallback; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         static void Set(string key, string value) { Values[key] = value; Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
@@ -154,6 +149,5 @@ namespace UnityEngine
                 return done;
             }
         }
-        public int time { get { return isDone ? (int)reply.Result.RoundtripTime : -1; } }
     }
 }

@@ -6,10 +6,10 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-    public enum EventType { MouseDown, MouseUp, MouseDrag, Repaint, Layout }
+    public enum EventType { MouseDown, MouseUp, MouseDrag, Repaint }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public class GUIStyleState { public Texture2D background; public Color textColor = Color.white; }
+    public class GUIStyleState { public Texture2D background; }
 
     [Serializable]
     public class GUIStyle
@@ -17,10 +17,6 @@ namespace UnityEngine
         public string name = "";
         public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState(),
             onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState(), onFocused = new GUIStyleState();
-        public Font font;
-        public int fontSize;
-        public bool wordWrap;
-        public TextAnchor alignment;
         public GUIStyle() { }
         public GUIStyle(string name) { this.name = name; }
     }
@@ -28,7 +24,7 @@ namespace UnityEngine
     public class GUISkin : Object
     {
         public Font font;
-        public GUIStyle button = new GUIStyle("button"), label = new GUIStyle("label"), toggle = new GUIStyle("toggle"), box = new GUIStyle("box");
+        public GUIStyle button = new GUIStyle("button"), label = new GUIStyle("label"), toggle = new GUIStyle("toggle");
     }
 
     public class Event
@@ -59,7 +55,6 @@ namespace UnityEngine
         public static readonly List<Control> Controls = new List<Control>();
         public static GUISkin skin = new GUISkin();
         public static Color color = Color.white;
-        public static bool enabled = true;
 
         internal static void BeginFrame() { Controls.Clear(); groups.Clear(); clickUsed = false; color = Color.white; }
 
@@ -74,7 +69,7 @@ namespace UnityEngine
         }
         static bool Clicked(Rect screenRect)
         {
-            if (clickUsed || !enabled || Event.current.type != EventType.MouseUp || !screenRect.Contains(Event.current.mousePosition)) return false;
+            if (clickUsed || Event.current.type != EventType.MouseUp || !screenRect.Contains(Event.current.mousePosition)) return false;
             return clickUsed = true;
         }
 
@@ -86,8 +81,6 @@ namespace UnityEngine
         public static void DrawTextureWithTexCoords(Rect r, Texture image, Rect uv) { Record("texture", r, null, image, null); }
         public static void Label(Rect r, string text) { Record("label", r, text, null, skin.label); }
         public static void Label(Rect r, string text, GUIStyle style) { Record("label", r, text, null, style); }
-        public static void Label(Rect r, Texture image) { Record("label", r, null, image, skin.label); }
-        public static void Box(Rect r, string text) { Record("box", r, text, null, skin.box); }
         public static bool Button(Rect r, string text) { return Button(r, text, skin.button); }
         public static bool Button(Rect r, Texture image) { return Clicked(Record("button", r, null, image, skin.button).rect); }
         public static bool Button(Rect r, string text, GUIStyle style) { return Clicked(Record("button", r, text, null, style).rect); }
@@ -101,8 +94,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
+        public Vector2 position;
         public TouchPhase phase;
     }
 
@@ -131,9 +123,9 @@ namespace UnityEngine
                 Vector2 p = ToScreen(touchPositions[i]);
                 bool isNew = i >= lastTouches.Length;
                 Vector2 delta = isNew ? Vector2.zero : p - ToScreen(lastTouches[i]);
-                list.Add(new Touch { fingerId = i, position = p, deltaPosition = delta, phase = isNew ? TouchPhase.Began : delta.sqrMagnitude > 0 ? TouchPhase.Moved : TouchPhase.Stationary });
+                list.Add(new Touch { position = p, phase = isNew ? TouchPhase.Began : delta.sqrMagnitude > 0 ? TouchPhase.Moved : TouchPhase.Stationary });
             }
-            for (int i = touchPositions.Length; i < lastTouches.Length; i++) list.Add(new Touch { fingerId = i, position = ToScreen(lastTouches[i]), phase = TouchPhase.Ended });
+            for (int i = touchPositions.Length; i < lastTouches.Length; i++) list.Add(new Touch { position = ToScreen(lastTouches[i]), phase = TouchPhase.Ended });
             touches = list.ToArray();
             lastTouches = touchPositions;
             EventType type = held && !wasHeld ? EventType.MouseDown : !held && wasHeld ? EventType.MouseUp : held && mouse != lastMouse ? EventType.MouseDrag : EventType.Repaint;
@@ -147,7 +139,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
         public static bool GetKeyDown(string name) { return keys.Contains(name.ToLowerInvariant()); }
-        public static float GetAxis(string axis) { return axis == "Mouse X" ? (mouse.x - lastMouse.x) * .1f : axis == "Mouse Y" ? (lastMouse.y - mouse.y) * .1f : 0; }
+        public static float GetAxis(string axis) { return axis == "Mouse X" ? (mouse.x - lastMouse.x) * .1f : 0; }
         public static int touchCount { get { return touches.Length; } }
         public static Touch GetTouch(int index) { return touches[index]; }
     }

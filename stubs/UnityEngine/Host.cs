@@ -21,7 +21,7 @@ namespace UnityEngine
         public static readonly List<string> Transcript = new List<string>();
         public static readonly List<string> Errors = new List<string>();
         public static System.IO.TextWriter Echo = Console.Out;
-        public static float FrameTime = 0.02f;
+        public const float FrameTime = 0.02f;
         public static bool QuitRequested;
 
         public static void Log(string line)
@@ -66,8 +66,6 @@ namespace UnityEngine
             Broadcast("OnGUI");
             EndOfFrame();
         }
-
-        public static void Run(float seconds) { for (float t = 0; t < seconds - 1e-4f; t += FrameTime) Frame(); }
 
         // The application is paused or resumed: OnApplicationPause(bool) goes to every object.
         public static void SetPaused(bool paused)

@@ -11,13 +11,10 @@ namespace UnityEngine
 
     public class Object
     {
-        static int nextId;
         [NonSerialized] internal bool destroyed;
-        [NonSerialized] readonly int id = ++nextId;
         string objectName = "";
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         static bool Dead(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -26,7 +23,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !Dead(o); }
 
         public static void Destroy(Object o) { Host.Destroy(o); }
-        public static void Destroy(Object o, float delay) { Host.Destroy(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject g = o as GameObject ?? (o as Component)?.gameObject;
@@ -52,7 +48,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -66,7 +61,6 @@ namespace UnityEngine
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy { get { return activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool isStatic;
 
         public void SetActive(bool value)
         {
@@ -92,7 +86,6 @@ namespace UnityEngine
         public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
         public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
         public T[] GetComponents<T>() where T : class { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
         public T GetComponentInChildren<T>() where T : class { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
@@ -111,7 +104,6 @@ namespace UnityEngine
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
         public static GameObject Find(string path)
         {
@@ -137,16 +129,13 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool active { get { return go.active; } set { go.active = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
         public Component GetComponent(string type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() where T : class { return go.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
         public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return go.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string method) { go.SendMessage(method); }
         public void SendMessage(string method, object value) { go.SendMessage(method, value); }
 
@@ -157,7 +146,6 @@ namespace UnityEngine
         public ParticleSystem particleSystem { get { return go.particleSystem; } }
         public GUIText guiText { get { return go.guiText; } }
         public GUITexture guiTexture { get { return go.guiTexture; } }
-        public AudioSource audio { get { return go.audio; } }
     }
 
     public class Behaviour : Component
@@ -181,8 +169,6 @@ namespace UnityEngine
             var m = GetType().GetMethod(method, Host.AnyInstance);
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopAllCoroutines() { Host.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -243,7 +229,6 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string path) { return Find(path); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
 
         public Matrix4x4 localToWorldMatrix
         {
@@ -270,14 +255,11 @@ namespace UnityEngine
             get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
         public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 
         public void RotateAround(Vector3 axis, float radians) { rotation = Quaternion.AngleAxis(radians * Mathf.Rad2Deg, axis) * rotation; }
-        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-        public void Translate(Vector3 v) { position += v; }
         public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
         public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
     }

@@ -5,23 +5,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
-
     public class Rigidbody : Component
     {
         [NonSerialized] bool sleeping;
         [NonSerialized] Vector3 force, torque;
         public Vector3 velocity, angularVelocity;
-        public float mass = 1, drag, angularDrag;
-        public bool isKinematic, useGravity;
+        public float mass = 1;
 
-        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-        public void AddForce(Vector3 f, ForceMode mode)
-        {
-            WakeUp();
-            if (mode == ForceMode.Force) force += f;
-            else velocity += mode == ForceMode.Impulse ? f / mass : mode == ForceMode.VelocityChange ? f : f * Time.fixedDeltaTime;
-        }
+        public void AddForce(Vector3 f) { WakeUp(); force += f; }
         public void AddTorque(Vector3 t) { WakeUp(); torque += t; }
         public void Sleep() { sleeping = true; velocity = angularVelocity = force = torque = Vector3.zero; }
         public void WakeUp() { sleeping = false; }
@@ -29,7 +20,7 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            if (sleeping || isKinematic) return;
+            if (sleeping) return;
             velocity += force / mass * dt;
             angularVelocity += torque / mass * dt;
             force = torque = Vector3.zero;
@@ -43,8 +34,6 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
         public Vector3 center;
-        public Rigidbody attachedRigidbody { get { for (Transform t = transform; t != null; t = t.parent) if (t.rigidbody) return t.rigidbody; return null; } }
-        public Bounds bounds { get { return WorldBounds(); } }
         internal abstract Bounds WorldBounds();
         internal abstract float? Hit(Ray ray);
         internal abstract bool Overlaps(Collider other);
@@ -127,9 +116,7 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
@@ -144,7 +131,7 @@ namespace UnityEngine
             foreach (Collider c in Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
             {
                 float? d = c.Hit(ray);
-                if (d.HasValue && (hit.collider == null || d.Value < hit.distance)) hit = new RaycastHit { collider = c, distance = d.Value, point = ray.GetPoint(d.Value) };
+                if (d.HasValue && (hit.collider == null || d.Value < hit.distance)) hit = new RaycastHit { collider = c, distance = d.Value };
             }
             return hit.collider != null;
         }

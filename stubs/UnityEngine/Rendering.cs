@@ -25,7 +25,6 @@ namespace UnityEngine
             return new Texture2D(png.Length > 24 ? Read(16) : 1, png.Length > 24 ? Read(20) : 1) { name = name };
         }
         Color[] Pixels { get { return pixels ?? (pixels = Enumerable.Repeat(Color.white, width * height).ToArray()); } }
-        public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
         public Color[] GetPixels(int x, int y, int w, int h)
         {
             var block = new Color[w * h];
@@ -33,7 +32,6 @@ namespace UnityEngine
             return block;
         }
         public void SetPixels(Color[] colors) { Array.Copy(colors, Pixels, Math.Min(colors.Length, Pixels.Length)); }
-        public Color GetPixel(int x, int y) { return Pixels[y * width + x]; }
         public void Apply() { }
     }
 
@@ -60,7 +58,6 @@ namespace UnityEngine
         public int[] triangles = new int[0];
         public Vector3[] normals = new Vector3[0];
         public Bounds bounds;
-        public int subMeshCount = 1;
         public void RecalculateNormals() { normals = vertices.Select(v => Vector3.back).ToArray(); }
         public void RecalculateBounds()
         {
@@ -79,7 +76,6 @@ namespace UnityEngine
                 tris.AddRange(part.mesh.triangles.Select(i => i + start));
             }
             vertices = verts.ToArray(); uv = uvs.ToArray(); triangles = tris.ToArray();
-            subMeshCount = mergeSubMeshes ? 1 : parts.Length;
             RecalculateBounds();
         }
     }
@@ -137,7 +133,7 @@ namespace UnityEngine
                 bool now = r.enabled && cameras.Any(c => (c.cullingMask & 1 << r.go.layer) != 0 && c.Sees(r.bounds));
                 bool was = r.visible;
                 r.visible = now;
-                if (now) { r.seen = true; Host.Send(r.go, "OnWillRenderObject", null, false); if (!was) Host.Send(r.go, "OnBecameVisible", null, false); }
+                if (now) { r.seen = true; Host.Send(r.go, "OnWillRenderObject", null, false); }
                 else if (was) Host.Send(r.go, "OnBecameInvisible", null, false);
             }
         }
@@ -149,8 +145,6 @@ namespace UnityEngine
     {
         public Vector3[] positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
-        public void SetWidth(float start, float end) { }
         public override Bounds bounds
         {
             get { var b = new Bounds(positions[0], Vector3.zero); foreach (Vector3 p in positions) b.Encapsulate(p); return b; }
@@ -159,7 +153,7 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float startWidth = 1, endWidth, time = 1;
+        public float startWidth = 1;
     }
 
     public class Font : Object { public Material material = new Material((Shader)null); }
@@ -168,7 +162,6 @@ namespace UnityEngine
     {
         public string text = "";
         public float characterSize = 1;
-        public int fontSize;
         public Font font;
         public TextAnchor anchor;
         public Color color = Color.white;
@@ -199,9 +192,7 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5;
         public float depth;
-        public float nearClipPlane = .3f;
         public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
         float? aspectValue;
         public float aspect { get { return aspectValue ?? (float)Screen.width / Screen.height; } set { aspectValue = value; } }
 
@@ -221,7 +212,7 @@ namespace UnityEngine
             return new Vector3(Vector3.Dot(d, transform.right) / (2 * orthographicSize * aspect) + .5f, Vector3.Dot(d, transform.up) / (2 * orthographicSize) + .5f, Vector3.Dot(d, transform.forward));
         }
         public Vector3 WorldToScreenPoint(Vector3 w) { Vector3 v = WorldToViewportPoint(w); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-        public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward); }
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, .3f)), transform.forward); }
 
         internal bool Sees(Bounds b)
         {
@@ -252,10 +243,8 @@ namespace UnityEngine
         public Color startColor = Color.white;
 
         public bool isPlaying { get { return playing; } }
-        public int particleCount { get { return particles.Count; } }
         public void Play() { playing = true; playTime = 0; }
         public void Stop() { playing = false; }
-        public void Clear() { particles.Clear(); }
         public int GetParticles(Particle[] into)
         {
             int n = Math.Min(into.Length, particles.Count);
@@ -294,7 +283,7 @@ namespace UnityEngine
         [NonSerialized] bool playing;
         [NonSerialized] AudioClip clipValue;
         public float volume = 1, pitch = 1, time;
-        public bool loop, playOnAwake, mute;
+        public bool loop, playOnAwake;
         public AudioClip clip { get { return clipValue; } set { clipValue = value; time = 0; } }
         public bool isPlaying { get { return playing; } }
 
