@@ -27,16 +27,17 @@ public static partial class Scenes
         Host.RegisterScene(0, "Intro", Intro);
         Host.RegisterScene(1, "MainMenu", MainMenu);
         Host.RegisterScene(2, "Comic", Comic);
-        int number = 3;
+        int number = 3, chapter = 0;
         foreach (XmlNode group in BundledLevels().SelectNodes("//Levels/Group"))
         {
-            int chapter = number == 3 ? 0 : Host_ChapterOf(group);
+            int index = 0;
             foreach (XmlNode level in group.ChildNodes)
             {
-                int n = number++, c = chapter, i = n - FirstOfChapter(group);
+                int n = number++, c = chapter, i = index++;
                 bool boss = level.Attributes[2].Value != "0";
                 Host.RegisterScene(n, "Chapter" + c + "_Level" + (i + 1), () => { if (boss) Boss(c, i); else Level(c, i); });
             }
+            chapter++;
         }
     }
 
@@ -47,13 +48,6 @@ public static partial class Scenes
         bundled = new XmlDocument();
         bundled.LoadXml(((TextAsset)Resources.Load("Levels")).text);
         return bundled;
-    }
-    static int Host_ChapterOf(XmlNode group) { return group.ParentNode.ChildNodes.Cast<XmlNode>().ToList().IndexOf(group); }
-    static int FirstOfChapter(XmlNode group)
-    {
-        int first = 3;
-        foreach (XmlNode g in group.ParentNode.ChildNodes) { if (g == group) break; first += g.ChildNodes.Count; }
-        return first;
     }
 
     // Blank placeholder art, one texture a name.
