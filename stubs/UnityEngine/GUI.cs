@@ -69,7 +69,7 @@ namespace UnityEngine
         }
         static bool Clicked(Rect screenRect)
         {
-            if (clickUsed || Event.current.type != EventType.MouseUp || !screenRect.Contains(Event.current.mousePosition)) return false;
+            if (clickUsed || Event.current.type != EventType.MouseUp || !screenRect.Contains(Event.current.mousePosition) || !screenRect.Contains(Input.pressedAt)) return false;
             return clickUsed = true;
         }
 
@@ -101,6 +101,7 @@ namespace UnityEngine
     public static class Input
     {
         static Vector2 mouse, lastMouse;
+        internal static Vector2 pressedAt;
         static bool held, wasHeld;
         static readonly HashSet<string> keys = new HashSet<string>();
         static Vector2[] touchPositions = new Vector2[0], lastTouches = new Vector2[0];
@@ -130,6 +131,7 @@ namespace UnityEngine
             lastTouches = touchPositions;
             EventType type = held && !wasHeld ? EventType.MouseDown : !held && wasHeld ? EventType.MouseUp : held && mouse != lastMouse ? EventType.MouseDrag : EventType.Repaint;
             Event.current = new Event { type = type, mousePosition = mouse };
+            if (type == EventType.MouseDown) pressedAt = mouse;
         }
         internal static void EndFrame() { wasHeld = held; lastMouse = mouse; keys.Clear(); }
         static Vector2 ToScreen(Vector2 gui) { return new Vector2(gui.x, Screen.height - gui.y); }
