@@ -127,9 +127,10 @@ namespace UnityEngine
         internal static void CheckVisibility()
         {
             var cameras = Camera.allCameras;
-            foreach (Renderer r in Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Renderer>().ToList())
+            foreach (Renderer r in Host.Live().SelectMany(g => g.components).OfType<Renderer>().ToList())
             {
                 if (r.destroyed) continue;
+                if (!r.go.activeInHierarchy) { r.visible = false; continue; }
                 bool now = r.enabled && cameras.Any(c => (c.cullingMask & 1 << r.go.layer) != 0 && c.Sees(r.bounds));
                 bool was = r.visible;
                 r.visible = now;
