@@ -30,6 +30,7 @@ public static partial class Scenes
     }
 
     const int ShopLayer = 9, OrbLayer = 10;
+    static Material badgerMaterial; // the menu badger's material asset: as in Unity, a texture set on it stays across scene loads
 
     static void MainMenu()
     {
@@ -50,6 +51,7 @@ public static partial class Scenes
         gui.IconSkin.Button.onNormal.background = Tex("BossLevel"); gui.IconSkin.Button.onHover.background = Tex("BossLevelAlternate");
         gui.Title = Quad("Title", null, new Vector3(0, 3, 0), 4, "Title").transform;
         gui.Badger = Quad("Badger", null, new Vector3(-6, 0, 0), 2, "Badger_TB").transform;
+        gui.Badger.renderer.sharedMaterial = badgerMaterial = badgerMaterial ?? gui.Badger.renderer.sharedMaterial;
         gui.Menu = Tex("Menu"); gui.OptionsShutterTop = Tex("OptionsShutterTop"); gui.OptionsShutterBottom = Tex("OptionsShutterBottom");
         gui.EnergyCore = EnergyCoreFrames();
         gui.CharacterMaterial = gui.Badger.renderer.sharedMaterial;

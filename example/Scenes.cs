@@ -24,6 +24,7 @@ public static partial class Scenes
 
     public static void Register()
     {
+        badgerMaterial = null; // a new run loads the assets afresh
         Host.RegisterScene(0, "Intro", Intro);
         Host.RegisterScene(1, "MainMenu", MainMenu);
         Host.RegisterScene(2, "Comic", Comic);
