@@ -25,9 +25,12 @@ public static class Game
         Host.Boot(0);
     }
 
-    // Runs the script's commands, each at its time in seconds from the start; frames go on to the last command (or the given seconds).
+    // Runs the script's commands, each at its time in seconds from the start; frames go on to the last command (or the given seconds),
+    // the game's clock kept to the wall clock as in Unity.
     public static void Run(IEnumerable<string> script, float? seconds = null)
     {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        float from = Time.time;
         var commands = script.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#"))
             .Select(l => l.Split(new[] { ' ' }, 2)).Select(p => (at: float.Parse(p[0], CultureInfo.InvariantCulture), text: p.Length > 1 ? p[1] : "")).ToList();
         float end = seconds ?? (commands.Count > 0 ? commands.Max(c => c.at) : 0);
@@ -38,6 +41,8 @@ public static class Game
             while (next < commands.Count && commands[next].at <= Time.time + 1e-4f)
                 ended |= Do(commands[next++].text);
             if (ended || Time.time >= end - 1e-4f && next >= commands.Count) break;
+            int wait = (int)((Time.time + Host.FrameTime - from) * 1000 - clock.ElapsedMilliseconds);
+            if (wait > 0) System.Threading.Thread.Sleep(wait);
             Frame();
         }
     }
