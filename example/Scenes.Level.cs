@@ -17,7 +17,7 @@ public static partial class Scenes
             new Vector3(10, 0, 0), new Vector3(9, 0, 0), new Vector3(9, 0, 0), new Vector3(9, 3, 0) }[kind];
         Camera main = LevelCamera();
         ScoreObject(false, kind == 0 || kind == 7 ? Points(-4.5f, -.9f, 0, -1.5f, 5.4f, 0) : kind == 1 ? Points(-5, -1, 0, -1.5f, 5, -2)
-            : kind == 2 ? Points(-6, 2, -3, 2, 0, -1.5f) : kind == 3 ? Points(-6, 0, 5, 4, 7, 4) : Points(-6.5f, 0, 0, 0, 6, 0));
+            : kind == 2 ? Points(-6, 2, -3, 2, 0, -1.5f) : kind == 3 ? Points(-6, 0, 5, 4, 7, 4) : Points(-3.5f, 0, 0, 0, 6, 0));
         Badger(badger);
         if (kind == 0 || kind == 7) Planet(new Vector3(0, 2.5f, 0), 1.2f, 80);
         else if (kind == 1) { Planet(new Vector3(-2, 3, 0), 1, 20); Planet(new Vector3(4, -5, 0), 1.5f, 30); }
@@ -264,7 +264,7 @@ public static partial class Scenes
     static SpeechAction Speech(string text, bool player, float at, string head = "Head_Professor")
     {
         var s = new SpeechAction { time = at, delay = at, maxTime = 1, isPlayer = player, Character = Tex(head), Box = Tex("SpeechBox"),
-            shader = Shader.Find("Unlit/Transparent"), font = new Font { name = "SpeechFont" }, Position = player ? SpeechAction.position.Left : SpeechAction.position.Right };
+            shader = Shader.Find("Unlit/Transparent"), font = new Font { name = "SpeechFont" } };
         foreach (var f in typeof(SpeechAction).GetFields().Where(f => f.Name.EndsWith("Text")))
             f.SetValue(s, f.Name == "Text" ? text : text + " (" + f.Name.Replace("Text", "") + ")");
         return s;
