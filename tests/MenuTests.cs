@@ -27,6 +27,8 @@ public class MenuTests
         Assert.Equal(26, MainMenuGUI.GetChapterData(0).TotalScore);
         Assert.Equal(26 + 1, State.TotalScore);
         Assert.True(MainMenuGUI.instance.Characters[1].Unlocked);
+        for (int i = 0; i < 3; i++) { Application.LoadLevel(1); Game.Frame(); Game.Frame(); }
+        Assert.Equal(LevelGroup.LockStates.locked, Lock(2));
     }
 
     [Fact]
@@ -61,6 +63,13 @@ public class MenuTests
         Play.Wait(0.6f);
         Assert.Equal(GUIState.Groups, MainMenuGUI.GUIState);
         Assert.Equal(0, MainMenuGUI.CurrentLevelGroup);
+        Game.Do("down 300 300");
+        Play.Wait(0.3f);
+        foreach (int x in new[] { 260, 280, 320 }) { Game.Do("move " + x + " 300"); Game.Frame(); }
+        Game.Do("up 320 300");
+        Play.Wait(0.3f);
+        Assert.Equal(0, MainMenuGUI.CurrentLevelGroup);
+        Assert.Empty(Host.Errors);
         Vector3 layer = GameObject.Find("Layer_Stars").transform.position;
         Play.ClickGui("RightArrowButtonStyle");
         Assert.Equal(1, MainMenuGUI.CurrentLevelGroup);

@@ -280,7 +280,7 @@ public class MainMenuGUI : MonoBehaviour
             {
                 if (Mathf.Abs(lastMomentum) > 0.0f)
                 {
-                    CurrentLevelGroup -= (int)Mathf.Sign(lastMomentum);
+                    CurrentLevelGroup = Mathf.Clamp(CurrentLevelGroup - (int)Mathf.Sign(lastMomentum), 0, NumberOfGroups - 1);
                 }
                 else
                 {
@@ -579,6 +579,7 @@ public class MainMenuGUI : MonoBehaviour
         Debug.Log("Load level data");
         TotalScore = 0;
         MaxScore = 0;
+        State.TotalLevelsCompleted = 0;
         if (bReset)
         {
             Levels.LoadXml(LevelsXml.text);
