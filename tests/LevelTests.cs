@@ -118,6 +118,7 @@ public class LevelTests
         Open(6);
         var movers = Host.SceneObjects().Where(g => g.name == "Asteroid").Select(g => g.transform).ToList();
         var start = movers.Select(t => t.position).ToList();
+        movers[1].GetComponent<PathFollowBehaviour>().Reverse = true;
         Fling(0, 100, 135); Play.Wait(2);
         Assert.All(movers, t => Assert.NotEqual(start[movers.IndexOf(t)], t.position));
         Assert.True(Play.Logged("sound: GB_Audio_Sound Effects_Object Collision") && ScoreController.instance.Lives == 2);
@@ -153,7 +154,9 @@ public class LevelTests
         Assert.True(GameObject.Find("GuideDescriptionText").guiText.enabled);
         Game.Do("down 219 342"); Play.Wait(0.1f);
         Assert.Contains("Arc", Graphics.Drawn);
-        Assert.Contains("Dot", Graphics.Drawn);
+        Material dot = Graphics.DrawnMaterials[Graphics.Drawn.IndexOf("Dot")];
+        Game.Frame();
+        Assert.Same(dot, Graphics.DrawnMaterials[Graphics.Drawn.IndexOf("Dot")]);
     }
 
     [Fact]

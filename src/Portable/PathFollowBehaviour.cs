@@ -106,7 +106,7 @@ public class PathFollowBehaviour : MonoBehaviour {
 
 				if (Closed)
 				{
-					PathIndex = PathIndex % PathPoints.Length;
+					PathIndex = (PathIndex + PathPoints.Length) % PathPoints.Length;
 				}
 				else if (PathIndex == -1 || PathIndex == PathPoints.Length)
 				{

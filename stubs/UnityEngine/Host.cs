@@ -51,7 +51,7 @@ namespace UnityEngine
             Time.Advance(FrameTime);
             Input.BeginFrame();
             GUI.BeginFrame();
-            Graphics.Drawn.Clear();
+            Graphics.Drawn.Clear(); Graphics.DrawnMaterials.Clear();
             Physics.MouseEvents();
             foreach (MonoBehaviour b in Behaviours().Where(b => !b.started).ToList())
                 if (b.isActiveAndEnabled && !b.destroyed) { b.started = true; var r = Call(b, "Start", null, false); if (r is IEnumerator e) StartCoroutine(b, e); }

@@ -227,8 +227,9 @@ namespace UnityEngine
     public static class Graphics
     {
         public static readonly List<string> Drawn = new List<string>();
-        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { Drawn.Add(mesh != null ? mesh.name : "none"); }
-        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { Drawn.Add(mesh != null ? mesh.name : "none"); }
+        public static readonly List<Material> DrawnMaterials = new List<Material>();
+        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { DrawMesh(mesh, Matrix4x4.identity, material, layer); }
+        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { Drawn.Add(mesh != null ? mesh.name : "none"); DrawnMaterials.Add(material); }
     }
 
     public class ParticleSystem : Component

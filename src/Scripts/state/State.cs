@@ -26,6 +26,7 @@ public class State : MonoBehaviour
     public static Mesh BarMesh;
     public static Material DotMaterial;
     public static Material LineMaterial;
+    static List<Material> DotMaterials = new List<Material>();
 
     public static DateTime LastSkipTime;
 
@@ -244,7 +245,8 @@ public class State : MonoBehaviour
             
             for (int i = start % 10; i < LastPlayerPositions.Count; i += 10)
             {
-                Material temp = new Material(DotMaterial);
+                if (DotMaterials.Count <= i / 10) DotMaterials.Add(new Material(DotMaterial));
+                Material temp = DotMaterials[i / 10];
                 Color tempC = temp.color;
                 tempC.a = 1 - (float)i / (float)LastPlayerPositions.Count;
                 temp.color = tempC;
