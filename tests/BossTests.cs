@@ -95,6 +95,8 @@ public class BossTests
             Assert.Equal(boss.Segments.Any(s => s.isAlive), !boss.Aperture.isPlaying && boss.Aperture.GetComponent<MeshFilter>().sharedMesh.uv.SequenceEqual(closed));
         }
         Assert.Equal(0, boss.GetHealth());
+        Play.Wait(1.5f);
+        Assert.All(boss.Aperture.GetComponent<MeshFilter>().sharedMesh.uv, v => Assert.True(v.x <= 1 && v.y <= 1));
         Assert.All(boss.Segments, s => Assert.Equal(0, s.transform.Cast<Transform>().Count(c => c.name == "Armour")));
 
         Open(4);

@@ -54,14 +54,14 @@ public class AnimatedSprite : MonoBehaviour {
 		
 			if(currframe < 0)
 			{
-				currframe = rows*columns - 1 + currframe;
+				currframe = rows*columns + currframe;
 			}
 
 			playTime+=Time.deltaTime;
 														
 			if(currframe >= rows*columns || currframe < 0) //We're using this instead of frame because frame might be -ve.
 			{
-				if(Looping) frame=0;
+				if(Looping) frame=0; else frame = oldFrame;
 				currframe = frame;
 				playTime = 0;
 				playing = Looping;
