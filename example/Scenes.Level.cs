@@ -244,7 +244,7 @@ public static partial class Scenes
     static void Tutorial(Vector3 badger, bool cutscene)
     {
         Quad("TutorialFinger", null, badger + new Vector3(1.5f, -1, -1), 1, "TutorialFinger", typeof(TutorialFingerController));
-        GameObject text = Obj("GuideDescriptionText", null, new Vector3(.5f, .9f, 0), typeof(GUIText), typeof(GuideDesctriptionText));
+        GameObject text = Obj("GuideDescriptionText", null, new Vector3(.5f, .9f, 0), typeof(GUIText), typeof(GuideDescriptionText));
         text.guiText.text = "The dots show your last flight";
         if (!cutscene) return;
         GameObject npc = Quad("NPC", null, badger + new Vector3(2, 2, 0), 1.5f, "NPC_Professor", typeof(NpcBob));

@@ -29,8 +29,9 @@ public class OnTouch : MonoBehaviour {
                     }
                 }
                 hit.transform.gameObject.SendMessage("OnMouseOver");
-                if (hitTransform == null)
+                if (hitTransform != hit.transform)
                 {
+                    if (hitTransform != null) hitTransform.gameObject.SendMessage("OnMouseExit");
                     hitTransform = hit.transform;
                     hit.transform.gameObject.SendMessage("OnMouseEnter");
                 }
@@ -43,6 +44,11 @@ public class OnTouch : MonoBehaviour {
                     hitTransform = null;
                 }
             }
+        }
+        else if (hitTransform != null)
+        {
+            hitTransform.gameObject.SendMessage("OnMouseExit");
+            hitTransform = null;
         }
     }
 }

@@ -150,7 +150,7 @@ public class SpeechAction : Action
 
 					for(int i=0;i < temp.Length - 5;i++)
 					{
-						start += temp[i].Length;
+						start += temp[i].Length + 1;
 					}
 
 					guitext.text = toShow.Substring(start);

@@ -9,7 +9,7 @@ namespace MenuGUIObjects
         {
             if (Locked)
             {
-                GUI.Button(new Rect(0, 0, position.width, position.height), string.Empty);
+                GUI.Button(position, string.Empty);
                 return false;
             }
             else

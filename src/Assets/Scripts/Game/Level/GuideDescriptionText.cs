@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GuideDesctriptionText : MonoBehaviour
+public class GuideDescriptionText : MonoBehaviour
 {
 	void Start ()
 	{
