@@ -614,7 +614,7 @@ public class GameGUIController : MonoBehaviour {
 			int count = rows * columns;
 			float curValue = Mathf.Ceil(Value * count);
 
-			Rect uvs = new Rect((columns - 1 - (curValue % columns)) / columns, ( rows - 1 - Mathf.Floor(curValue / rows))/rows, 1.0f/columns, 1.0f / rows);
+			Rect uvs = new Rect((columns - 1 - (curValue % columns)) / columns, ( rows - 1 - Mathf.Floor(curValue / columns))/rows, 1.0f/columns, 1.0f / rows);
 
 			GUI.DrawTextureWithTexCoords(position, texture, uvs);
 

@@ -69,8 +69,8 @@ public class AdTests
         Assert.Equal(1, achievements.Steps["Welcome to the Gravity Badgers"]);
         Assert.Equal(3, achievements.Steps["Gravity Badger Captain"]);
         Assert.Contains("Badger of Honour", achievements.Unlocked);
-        Assert.Contains(GA.Events, e => e.Name == "LevelComplete:Stage" && e.Value == 3);
-        Assert.True(Play.Logged("analytics: LevelComplete:Stage = 3"));
+        Assert.Contains(GA.Events, e => e.Name == "LevelComplete:Stage:Score" && e.Value == 3);
+        Assert.True(Play.Logged("analytics: LevelComplete:Stage:Score = 3"));
 
         State.LoadMainMenu(false, MainMenuGUI.GUIStateOptions.Start);
         Play.Wait(0.5f);

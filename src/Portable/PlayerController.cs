@@ -174,9 +174,9 @@ public class PlayerController : MonoBehaviour {
 		}
 		else if(transform.parent == null && !State.isPaused){
 			transform.up = rigidbody.velocity.normalized;
-			if(rigidbody.velocity.x > 0) {
+			if(rigidbody.velocity.x != 0) {
 				Vector3 Scale = transform.localScale;
-				Scale.x = -Mathf.Abs(Scale.x);
+				Scale.x = -Mathf.Sign(rigidbody.velocity.x)*Mathf.Abs(Scale.x);
 				transform.localScale = Scale;
 			}
 		}
@@ -317,8 +317,8 @@ public class PlayerController : MonoBehaviour {
             GA.API.Design.NewEvent("LevelComplete:Boss:" + MainMenuGUI.CurrentLevelGroup + ":time", State.CurrentLevelTime);
             GA.API.Design.NewEvent("LevelComplete:Boss:" + MainMenuGUI.CurrentLevelGroup + ":Score", (float)ScoreController.instance.Score);
         } else {
-            GA.API.Design.NewEvent("LevelComplete:Stage", State.CurrentLevelTime);
-            GA.API.Design.NewEvent("LevelComplete:Stage", (float)ScoreController.instance.Score);
+            GA.API.Design.NewEvent("LevelComplete:Stage:time", State.CurrentLevelTime);
+            GA.API.Design.NewEvent("LevelComplete:Stage:Score", (float)ScoreController.instance.Score);
         }
     }
 	

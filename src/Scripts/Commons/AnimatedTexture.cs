@@ -61,8 +61,10 @@ public class AnimatedTexture {
 	public void Play ()
 	{
 		playing = true;
-		PlayThread = new Thread(PlayLoop);
-		PlayThread.Start();
+		if(PlayThread == null || !PlayThread.IsAlive) {
+			PlayThread = new Thread(PlayLoop);
+			PlayThread.Start();
+		}
 	}
 
 	public void Stop()
@@ -75,7 +77,7 @@ public class AnimatedTexture {
 		while(playing)
 		{
 			frame = ++frame % Frames.Length;
-			playing = frame!=0||Looping;
+			playing &= frame!=0||Looping;
 			Thread.Sleep(1000/FPS);
 		}
 	}

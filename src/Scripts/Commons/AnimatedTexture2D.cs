@@ -11,7 +11,7 @@ public class AnimatedGUISprite
     public bool PlayOnAwake;
     public int[] FrameRange = new int[2];
     public Texture2D TextureSheet;
-    private int frame;
+    private int frame = -1;
     float TimeInitiated;
     private bool playing;
     private Texture2D texture;
@@ -40,7 +40,7 @@ public class AnimatedGUISprite
             int currFrame = frame;
             if (currFrame < 0)
             {
-                currFrame = FrameRange[1] - 1 + currFrame;
+                currFrame = FrameRange[1] + currFrame;
             }
 
             if (currFrame >= FrameRange[1] || currFrame < 0)

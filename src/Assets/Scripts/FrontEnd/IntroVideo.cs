@@ -88,7 +88,7 @@ public class IntroVideo : MonoBehaviour
 			}
 			else if(time >= images[index].length * 0.9f && time < images[index].length)
 			{
-				colour.a = .5f - (time - images[index].length * 0.9f)/(images[index].length * 0.1f);
+				colour.a = 1f - (time - images[index].length * 0.9f)/(images[index].length * 0.1f);
 			}
 			else if(time >= images[index].length)
 			{

@@ -38,7 +38,7 @@ public class SkipShipController : MonoBehaviour
                 Twinkle.active = true;
                 Twinkle.position = Points[Points.Length - 1];
                 Twinkle.eulerAngles = Vector3.forward * time * -30;
-                Twinkle.localScale = Vector3.one * Mathf.Sin((time) - Mathf.PI*2);
+                Twinkle.localScale = Vector3.one * Mathf.Sin((time - 2) * Mathf.PI);
             }
             else
             {

@@ -51,7 +51,7 @@ public class SoundController : MonoBehaviour
 
     void OnDisable()
     {
-        MusicTrack.Play();
+        MusicTrack.Stop();
         GA.API.Design.NewEvent("MusicDisabled");
     }
 
@@ -94,6 +94,7 @@ public class SoundController : MonoBehaviour
         if (MusicTrack.clip.name != Name)
         {
             MusicTrack.enabled = false;
+            pauseTime = 0;
             int Index = -1;
             for (int i = 0; i < MusicTracks.Length; i++)
             {
@@ -158,7 +159,7 @@ public class SoundController : MonoBehaviour
     {
         foreach(AudioSource Source in GetComponents<AudioSource>())
         {
-            if(Source.clip.name == Name && Source.isPlaying)
+            if(Source.isPlaying && Source.clip.name == Name)
             {
                 Source.Stop();
                 Source.clip = null;

@@ -21,11 +21,11 @@ public class NpcBob : MonoBehaviour
         transform.eulerAngles = Vector3.zero + Vector3.forward * ZAngle;
         if (Trail)
         {
-            trail = Instantiate(Trail, transform.position + particleOffset, Quaternion.EulerAngles(90, 0, 0)) as ParticleSystem;
+            trail = Instantiate(Trail, transform.position + particleOffset, Quaternion.Euler(90, 0, 0)) as ParticleSystem;
             trail.transform.parent = transform;
-            transform.eulerAngles = temp;
             trail.startColor = TrailColour;
         }
+        transform.eulerAngles = temp;
     }
 
     void OnDisable()
