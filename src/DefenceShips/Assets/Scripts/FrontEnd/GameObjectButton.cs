@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using System;
 
 public class GameObjectButton : MonoBehaviour
@@ -18,8 +17,6 @@ public class GameObjectButton : MonoBehaviour
 	public Vector3 ToolTipPosition;
 	
 	Vector3 StartPos;
-
-    static Dictionary<string, int> bf;
 
 	void Awake()
 	{
@@ -100,9 +97,7 @@ public class GameObjectButton : MonoBehaviour
 			case "OptionsButton":
 			case "MediaButton":
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
-				var Objects =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -111,9 +106,7 @@ public class GameObjectButton : MonoBehaviour
 				PurchaseManager.BuyProduct("Skip5");
 				break;
 			case "BackButton":
-				Objects =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -158,9 +151,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[0];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects1 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects1 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -169,9 +160,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[1];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects2 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects2 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -180,9 +169,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[2];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects3 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects3 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -191,9 +178,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[3];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects4 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects4 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -202,9 +187,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[4];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects5 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects5 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -213,9 +196,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[5];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects6 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects6 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -224,9 +205,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[6];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects7 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects7 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -235,9 +214,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[7];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects8 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects8 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -246,9 +223,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[8];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects9 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects9 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
@@ -257,9 +232,7 @@ public class GameObjectButton : MonoBehaviour
 				State.CurrentLanguage = State.Languages[9];
 				SoundController.instance.PlayTrack("GB_Audio_Music_Frontend Music 02", true, 0.8f);
 				
-				var Objects10 =
-					FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[];
-				foreach (MoveOptions m in Objects10 as MoveOptions[])
+				foreach (MoveOptions m in FindObjectsOfType(typeof(MoveOptions)) as MoveOptions[])
 				{
 					m.MoveAway(m.gameObject == this.gameObject || m.transform == this.transform.parent);
 				}
