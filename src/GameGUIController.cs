@@ -297,7 +297,7 @@ public class GameGUIController : MonoBehaviour {
 			SoundController.instance.PlayClip ("GB_Audio_Sound Effects_Button Press", 1f);
 			showChapterUnlockScreen = false;
 			GA.API.Design.NewEvent("GameComplete:TotalPlayTime", State.TotalPlayTime);
-			GA.API.Design.NewEvent("GameComplete:TotalScore", (float)State.TotalScore);
+			GA.API.Design.NewEvent("GameComplete:TotalScore", State.TotalScore);
 			State.LoadMainMenu(true, MainMenuGUI.GUIStateOptions.Credits);
 		}
 	}

@@ -53,8 +53,8 @@ public class PathFollowBehaviour : MonoBehaviour {
 	private Vector3 Ellipse(Vector3 Centre, float SMA, float Ecc, float Ang, float AngOffset) {
 		float Radius = SMA*(1-Ecc*Ecc)/(1+Ecc*Mathf.Cos(Ang));
 		Matrix4x4 ROT = new Matrix4x4();
-		ROT.m00 = Mathf.Cos(Ang+AngOffset*(float)Mathf.PI);
-        ROT.m01 = -Mathf.Sin(Ang+AngOffset*(float)Mathf.PI);
+		ROT.m00 = Mathf.Cos(Ang+AngOffset*Mathf.PI);
+        ROT.m01 = -Mathf.Sin(Ang+AngOffset*Mathf.PI);
         ROT.m10 = -ROT.m02;
         ROT.m11 = ROT.m00;
         return ROT.MultiplyVector(Vector3.up*Radius);
@@ -80,7 +80,7 @@ public class PathFollowBehaviour : MonoBehaviour {
 			}
 			else if(ellipse) {
 				transform.position = Ellipse(EllipseCentre, SemiMajorAxis, Eccentricity, Angle, AngleOffset)+EllipseCentre;
-				float Change = (float)Mathf.PI*Speed*(Reverse ? -1 : 1)*SemiMajorAxis*Time.deltaTime/(transform.position - EllipseCentre).sqrMagnitude;
+				float Change = Mathf.PI*Speed*(Reverse ? -1 : 1)*SemiMajorAxis*Time.deltaTime/(transform.position - EllipseCentre).sqrMagnitude;
 				if(!float.IsNaN(Change)) Angle += Change;
 			}
 			else if (PathPoints.Length > 0)

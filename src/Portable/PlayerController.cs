@@ -315,10 +315,10 @@ public class PlayerController : MonoBehaviour {
 
         if (ScoreController.instance.isBoss) {
             GA.API.Design.NewEvent("LevelComplete:Boss:" + MainMenuGUI.CurrentLevelGroup + ":time", State.CurrentLevelTime);
-            GA.API.Design.NewEvent("LevelComplete:Boss:" + MainMenuGUI.CurrentLevelGroup + ":Score", (float)ScoreController.instance.Score);
+            GA.API.Design.NewEvent("LevelComplete:Boss:" + MainMenuGUI.CurrentLevelGroup + ":Score", ScoreController.instance.Score);
         } else {
             GA.API.Design.NewEvent("LevelComplete:Stage:time", State.CurrentLevelTime);
-            GA.API.Design.NewEvent("LevelComplete:Stage:Score", (float)ScoreController.instance.Score);
+            GA.API.Design.NewEvent("LevelComplete:Stage:Score", ScoreController.instance.Score);
         }
     }
 	

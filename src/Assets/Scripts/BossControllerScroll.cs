@@ -81,8 +81,8 @@ public class BossControllerScroll : BossController
 
         if(Health > 10)
         {
-            BossSpeed = ((float)(MaxHealth - Health))*1.5f/(MaxHealth-10) + 2.0f;
-            paralaxScrollMultiplier = ((float)(MaxHealth - Health))*0.8f/(MaxHealth-10) + 0.4f;
+            BossSpeed = (MaxHealth - Health)*1.5f/(MaxHealth-10) + 2.0f;
+            paralaxScrollMultiplier = (MaxHealth - Health)*0.8f/(MaxHealth-10) + 0.4f;
         }
     }
 

@@ -132,7 +132,7 @@ public class State : MonoBehaviour
         isPaused = false;
         isRestart = true;
         GA.API.Design.NewEvent("LevelRestart");
-        GA.API.Design.NewEvent("LevelRestart:LivesAtRestart",(float)ScoreController.instance.Lives);
+        GA.API.Design.NewEvent("LevelRestart:LivesAtRestart",ScoreController.instance.Lives);
         AdvertCenter.instance.HideBanner();
         Application.LoadLevel(Application.loadedLevel);
         LastPlayerPositions = new List<Vector3>();
@@ -248,7 +248,7 @@ public class State : MonoBehaviour
                 if (DotMaterials.Count <= i / 10) DotMaterials.Add(new Material(DotMaterial));
                 Material temp = DotMaterials[i / 10];
                 Color tempC = temp.color;
-                tempC.a = 1 - (float)i / (float)LastPlayerPositions.Count;
+                tempC.a = 1 - (float)i / LastPlayerPositions.Count;
                 temp.color = tempC;
                 Matrix4x4 tempM = Matrix4x4.TRS(LastPlayerPositions[i] + Vector3.back * 9.5f, Quaternion.identity, Vector3.one * .2f * tempC.a);
                 Graphics.DrawMesh(DotMesh, tempM, temp, 0);

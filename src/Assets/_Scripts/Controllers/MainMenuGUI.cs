@@ -207,7 +207,7 @@ public class MainMenuGUI : MonoBehaviour
         }
         else
         {
-            GA.API.Design.NewEvent("GameSessionStart:LocalTime", (float)System.DateTime.Now.Hour + (float)System.DateTime.Now.Minute / 60.0f);
+            GA.API.Design.NewEvent("GameSessionStart:LocalTime", System.DateTime.Now.Hour + System.DateTime.Now.Minute / 60.0f);
             State.SessionStartTime = Time.realtimeSinceStartup;
             State.SessionLevelsPlayed = 0;
 
@@ -596,8 +596,8 @@ public class MainMenuGUI : MonoBehaviour
         int LevelNumber = Application.loadedLevel + 2;
         for (int i = 0; i < NumberOfGroups; i++)
         {           
-            int LevelsInGroup = int.Parse((string)groups[i].Attributes[4].Value);
-            MyLevels[i] = new LevelGroup(LevelsInGroup, (string)groups[i].Attributes[0].Value, Resources.Load(groups[i].Attributes[2].Value) as Texture2D, Resources.Load(groups[i].Attributes[1].Value) as Texture2D);
+            int LevelsInGroup = int.Parse(groups[i].Attributes[4].Value);
+            MyLevels[i] = new LevelGroup(LevelsInGroup, groups[i].Attributes[0].Value, Resources.Load(groups[i].Attributes[2].Value) as Texture2D, Resources.Load(groups[i].Attributes[1].Value) as Texture2D);
             if (groups[i].Attributes[3].Value.Equals("False")) { MyLevels[i].SetLockState(LevelGroup.LockStates.unlocked); }
             else if (groups[i].Attributes[3].Value.Equals("True"))
             {

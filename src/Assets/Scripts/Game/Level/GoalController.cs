@@ -44,9 +44,9 @@ public class GoalController : MonoBehaviour
 			
 			ScoreController.instance.Score = ScoreController.instance.Points - 3 + ScoreController.instance.Lives;
 			
-			player = (obj as Collider).transform.parent;
+			player = obj.transform.parent;
 			
-			(obj as Collider).active = false;
+			obj.active = false;
 			
 			player.rigidbody.velocity = Vector3.zero;
 			
