@@ -189,7 +189,7 @@ public class BossController : MonoBehaviour
 
 		public virtual void Reset()
 		{
-				instance = instance = this;
+				instance = this;
 
 				Health = MaxHealth;
 				isKilled = false;

@@ -79,16 +79,14 @@ public class ScoreController : MonoBehaviour {
     {
         if (isBoss)
         {
-            Transform Bar = BossHealthBar;
-            headIcon.active = Bar.active = transform.FindChild("HealthBarBack").active = transform.FindChild("HealthBarBorder").active = true;
+            headIcon.active = BossHealthBar.active = transform.FindChild("HealthBarBack").active = transform.FindChild("HealthBarBorder").active = true;
         }
     }
     public void HideBossHealth()
     {
         if (isBoss)
         {
-            Transform Bar = BossHealthBar;
-            headIcon.active = Bar.active = transform.FindChild("HealthBarBack").active = transform.FindChild("HealthBarBorder").active = false;
+            headIcon.active = BossHealthBar.active = transform.FindChild("HealthBarBack").active = transform.FindChild("HealthBarBorder").active = false;
         }
     }
 }
