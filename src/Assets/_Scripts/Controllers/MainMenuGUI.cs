@@ -613,11 +613,11 @@ public class MainMenuGUI : MonoBehaviour
             {
                 string name = groups[i].ChildNodes[j].Attributes[0].Value;
                 string score = groups[i].ChildNodes[j].Attributes[1].Value;
-                string time = groups[i].ChildNodes[j].InnerText;
-                string IAP = groups[i].ChildNodes[j].Attributes.Count>3 ? groups[i].ChildNodes[j].Attributes[3].Value : "0";
-                bool victimsExist = groups[i].ChildNodes[j].Attributes[2].Value.Equals("0") == false;
+                string description = groups[i].ChildNodes[j].InnerText;
+                string scoreRequirement = groups[i].ChildNodes[j].Attributes.Count>3 ? groups[i].ChildNodes[j].Attributes[3].Value : "0";
+                bool isBoss = groups[i].ChildNodes[j].Attributes[2].Value.Equals("0") == false;
  
-                LevelData ThisLevel = new LevelData(name, LevelNumber, score, time, victimsExist, IAP, i==4);
+                LevelData ThisLevel = new LevelData(name, LevelNumber, score, description, isBoss, scoreRequirement, i==4);
                 MyLevels[i].Add(ThisLevel);
                 if (!ThisLevel.isHidden)
                 {

@@ -77,15 +77,15 @@ namespace MenuGUIObjects
         {
             GUI.BeginGroup(position);
             float scale = position.width / numberOfButtons;
-            float thirdscale = position.width / (2*numberOfButtons);
+            float halfScale = position.width / (2*numberOfButtons);
             for (int i = 0; i < numberOfButtons; i++)
             {
                 bool active = (i == Value);
-                float offset = thirdscale + i * scale;
+                float offset = halfScale + i * scale;
                 Rect buttonPos;
 
-                if(active)buttonPos = new Rect(offset - thirdscale, 0, scale, scale);
-                else buttonPos = new Rect(offset-scale/3, thirdscale/3, 2*scale/3, 2*scale/3);
+                if(active)buttonPos = new Rect(offset - halfScale, 0, scale, scale);
+                else buttonPos = new Rect(offset-scale/3, halfScale/3, 2*scale/3, 2*scale/3);
 
                 active = GUI.Toggle(buttonPos, active, string.Empty, style);
                 if (active != (i==Value))
