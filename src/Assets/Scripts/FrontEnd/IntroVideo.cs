@@ -20,7 +20,7 @@ public class IntroVideo : MonoBehaviour
 	{
 		guiTexture.pixelInset = new Rect(
 			-Screen.height * 16f/18f, 
-			(float)(-Screen.height/2), 
+			-Screen.height/2, 
 			Screen.height * 16f/9f, 
 			Screen.height);
 		
